@@ -37,7 +37,7 @@ public class ItemCollector : MonoBehaviour {
             part.SetActive(false);
         }
         
-        Debug.Log("Collected All crates " + this.collectedCrates.Count);
+        Debug.Log("Collected All crates " + collectedCrates.Count);
     }
 
     private void OnCrateCollected(RocketCrate collectedCrate) {

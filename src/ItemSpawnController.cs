@@ -118,6 +118,7 @@ public class ItemSpawnController : MonoBehaviour {
     /// </summary>
     public void OnItemClaim(Item item) {
         curSpawnedItems.Remove(item);
+        canSpawn = true;
     }
 
     Item SpawnItemPrefab(Item item){ // Spawn a new Item
