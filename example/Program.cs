@@ -31,13 +31,7 @@ spawner.spawnableItemsPrefabs = new Item[] {
 var collector = new GameObject("Collector") { tag = "Collector" };
 collector.AddComponent<Collider>();
 collector.transform.position = new Vector3(-50, 0, -50);
-var pieces = new List<GameObject>();
-foreach (var part in new[] { "Top", "Middle", "Bottom" }) {
-    var piece = new GameObject(part + " piece");
-    piece.SetActive(false);
-    piece.transform.parent = collector.transform;
-    pieces.Add(piece);
-}
+var pieces = new[] { "Top", "Middle", "Bottom" }.Select(part => Piece(part + " piece", collector.transform)).ToList();
 var itemCollector = collector.AddComponent<ItemCollector>();
 Engine.Set(itemCollector, "crateTypesToCollect", new List<RocketCrate.CrateType> { RocketCrate.CrateType.TOP, RocketCrate.CrateType.MIDDLE, RocketCrate.CrateType.BOTTOM });
 Engine.Set(itemCollector, "progressRocketParts", pieces);
@@ -60,11 +54,15 @@ static T Prefab<T>(string name) where T : Item {
 static RocketCrate RocketPrefab(RocketCrate.CrateType type) {
     var crate = Prefab<RocketCrate>(type + " crate");
     crate.crateType = type;
-    var piece = new GameObject(type + " rocket piece");
-    piece.SetActive(false);
-    piece.transform.parent = crate.transform;
-    Engine.Set(crate, "enableObjectsOnDestroy", new[] { piece });
+    Engine.Set(crate, "enableObjectsOnDestroy", new[] { Piece(type + " rocket piece", crate.transform) });
     Engine.Set(crate, "disableObjectsOnDestroy", new GameObject[0]);
     Engine.Set(crate, "destroyObjectsOnDestroy", new GameObject[0]);
     return crate;
+}
+
+static GameObject Piece(string name, Transform parent) {
+    var piece = new GameObject(name);
+    piece.SetActive(false);
+    piece.transform.parent = parent;
+    return piece;
 }
