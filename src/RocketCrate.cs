@@ -8,19 +8,21 @@ public class RocketCrate : Item {
     [SerializeField] private GameObject[] disableObjectsOnDestroy;
     [SerializeField] private GameObject[] destroyObjectsOnDestroy;
     private bool isReleased = false;
+    private bool isPickedUp = false; // OnCollisionStay and the collector may call Pickup again while touching
 
     /// <summary>
     /// Changes the listed objects before base.Pickup, which invokes isClaimed and schedules the
-    /// despawn.
+    /// despawn. Only the first call does anything.
     /// </summary>
     public override void Pickup() { // Explode + show rocket parts + Hide old material on collision with player
-        
+        if (isPickedUp) return;
+        isPickedUp = true;
         foreach (var obj in enableObjectsOnDestroy) {
             obj.SetActive(true);
         }
 
         foreach (var obj in disableObjectsOnDestroy) {
-            Destroy(obj.gameObject);
+            obj.SetActive(false);
         }
 
         foreach (var obj in destroyObjectsOnDestroy) {

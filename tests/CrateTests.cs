@@ -48,11 +48,14 @@ public class CrateTests : SceneTest {
         var crate = Rocket(RocketCrate.CrateType.MIDDLE, 0, shown);
         Engine.Set(crate, "disableObjectsOnDestroy", new[] { removed });
         Engine.Set(crate, "destroyObjectsOnDestroy", new[] { destroyed });
+        int claims = 0;
+        crate.isClaimed.AddListener(_ => claims++);
         Box("Collector", 0, "Collector");
-        Play(1);
+        Play(2);
+        Assert.Equal(1, claims);
         Assert.True(Burst(crate));
         Assert.True(shown.activeSelf);
-        Assert.False(removed);
+        Assert.False(removed.activeSelf);
         Assert.False(destroyed);
     }
 
