@@ -66,14 +66,14 @@ public class ItemCollector : MonoBehaviour {
     }
 
     void OnCollisionStay(Collision collision) {
-        RocketCrate glow = collision.gameObject.GetComponent<RocketCrate>();
-        if (glow) {
+        RocketCrate crate = collision.gameObject.GetComponent<RocketCrate>();
+        if (crate) {
             // OnCollisionStay runs every physics step while touching, so this check stops a crate
             // counting more than once. A second crate of a type already held is ignored.
-            if (!collectedCrates.Contains(glow.crateType)) {
-                collectedCrates.Add(glow.crateType);
-                OnCrateCollect.Invoke(glow);
-                glow.Pickup();
+            if (!collectedCrates.Contains(crate.crateType)) {
+                collectedCrates.Add(crate.crateType);
+                OnCrateCollect.Invoke(crate);
+                crate.Pickup();
                 // Only the count is compared. With TOP, MIDDLE and BOTTOM to collect, the third
                 // distinct type triggers it, after its own piece was lit.
                 if (collectedCrates.Count == crateTypesToCollect.Count) allCratesCollected.Invoke(collectedCrates);
