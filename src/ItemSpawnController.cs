@@ -42,13 +42,13 @@ public class ItemSpawnController : MonoBehaviour {
     List<Item> PopulateItemList() {
         // Example: maxSpawnsAlive 8 with 3 prefabs gives 8 + 8 % 3 = 10 entries, with prefabs
         // repeated in round-robin order. An empty prefab array divides by zero here.
-        int i = maxSpawnsAlive + maxSpawnsAlive % spawnableItemsPrefabs.Length;
+        int itemCount = maxSpawnsAlive + maxSpawnsAlive % spawnableItemsPrefabs.Length;
         List<Item> list = new List<Item>();
-        int iListIndex = 0;
+        int prefabIndex = 0;
 
-        for (var j = 0; j < i; j++) {
-            list.Add(spawnableItemsPrefabs[iListIndex]);
-            if (iListIndex == spawnableItemsPrefabs.Length -1) iListIndex = 0; else iListIndex++;
+        for (var i = 0; i < itemCount; i++) {
+            list.Add(spawnableItemsPrefabs[prefabIndex]);
+            if (prefabIndex == spawnableItemsPrefabs.Length -1) prefabIndex = 0; else prefabIndex++;
         }
 
         return list;
@@ -58,8 +58,8 @@ public class ItemSpawnController : MonoBehaviour {
     /// Empties inputList as it goes, so the caller must not reuse it. Each pick is uniform over the
     /// remaining items.
     /// </summary>
-    List<Epik> ShuffleList<Epik>(List<Epik> inputList) { // Shuffle generic list with any kind of object Type
-        List<Epik> randomList = new List<Epik>();
+    List<T> ShuffleList<T>(List<T> inputList) { // Shuffle generic list with any kind of object Type
+        List<T> randomList = new List<T>();
         System.Random r = new System.Random();
         int randomIndex = 0;
         while (inputList.Count > 0) {
@@ -73,7 +73,7 @@ public class ItemSpawnController : MonoBehaviour {
  
     void Update() {
 
-        curSpawnRate -= 1 * Time.deltaTime;
+        curSpawnRate -= Time.deltaTime;
 
         if (curSpawnRate <= 0f && curSpawnedItems.Count < maxSpawnsAlive) { // Checks time before spawning next item
             
