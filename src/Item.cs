@@ -27,15 +27,14 @@ public class Item : MonoBehaviour {
     
     // Start is called before the first frame update
     void Start() {
-        parentReference = this.GetComponent(typeof(ParentReference)) as ParentReference;
+        parentReference = GetComponent<ParentReference>();
         initialScale = transform.localScale;
         curDeathTime = deathTimer;
         sound = false;
     }
 
     public virtual void Pickup() { // Explode when collider with player
-        var spawner = gameObject;
-        gameObject.GetComponentInChildren<Rigidbody>().AddExplosionForce(1, spawner.transform.position, 1 , 0.5f);
+        gameObject.GetComponentInChildren<Rigidbody>().AddExplosionForce(1, transform.position, 1 , 0.5f);
         // Fires before the two-second delay, so the spawner frees the slot at pickup time.
         isClaimed.Invoke(this);
         StartCoroutine(DeSpawn());

@@ -10,7 +10,7 @@ public class MenuBehaviour : MonoBehaviour {
     
     public void SettingsOnClick(GameObject btn)
     {
-        btn.gameObject.SetActive(false);
+        btn.SetActive(false);
     }
     
     public void QuitOnClick()

@@ -26,7 +26,7 @@ public class RocketCrate : Item {
         }
 
         foreach (var obj in destroyObjectsOnDestroy) {
-            Destroy(obj.gameObject);
+            Destroy(obj);
         }
 
         base.Pickup();

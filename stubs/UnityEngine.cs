@@ -101,7 +101,6 @@ namespace UnityEngine {
         internal bool active = true;
         internal readonly List<Component> components = new();
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         internal bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -122,8 +121,6 @@ namespace UnityEngine {
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>() => Tree().SelectMany(g => g.components.OfType<T>()).ToArray();
@@ -139,8 +136,6 @@ namespace UnityEngine {
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
